@@ -1,0 +1,9 @@
+namespace BelbeTra
+{
+    /// <summary>
+    /// Holds no members yet.
+    /// </summary>
+    class EsSocketStruct
+    {
+    }
+}
