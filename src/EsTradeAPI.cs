@@ -110,7 +110,7 @@ namespace BelbeTra
     {
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 20 + 1)]
         public string UserNo;                        //用户代码
-        public Char UserType;                        //用户类型，参见 TapAPIUserType
+        public int UserType;                         //用户类型，参见 TapAPIUserType
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 20 + 1)]
         public string UserName;                       //用户名
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 20 + 1)]

@@ -8,9 +8,9 @@ namespace BelbeTra
     {
         //以下为全局变量
         public static bool IsConnect = false;
-        public static bool IsLogin = false;
+        public static volatile bool IsLogin = false;
         public static int LoginErr = 0;
-        public static bool IsDisConnect = false;
+        public static volatile bool IsDisConnect = false;
         public static int DisConnectErr = 0;
         public static bool IsReady = false;
         public static TapEsDataCollectInfo DataInfo = new TapEsDataCollectInfo();
@@ -26,11 +26,11 @@ namespace BelbeTra
                            ref TapEsDataCollectInfo datacollInfo)
         {
             //登录成功,做相应处理
-            IsLogin = true;
             LoginErr = errorCode;
             // The struct is copied here, so DataInfo keeps the values after the native buffer goes
             // away.
             DataInfo = datacollInfo;
+            IsLogin = true;
         }
         public static TEsConnectNotify EsConnectNotify = new TEsConnectNotify(OnConnect);
         public static void OnConnect(string UserNo)
@@ -49,8 +49,8 @@ namespace BelbeTra
                              int reasonCode)
         {
             //连接断开
-            IsDisConnect = true;
             DisConnectErr = reasonCode;
+            IsDisConnect = true;
         }
     }
 }

@@ -58,7 +58,7 @@ typedef struct {
 
 typedef struct {
     char UserNo[21];
-    char UserType;
+    int UserType;
     char UserName[21];
     char QuoteTempPassword[21];
     char ReservedInfo[51];
@@ -130,12 +130,14 @@ static void *run_user(void *arg)
     errorCode = (strcmp(c->loginAuth.UserNo, c->UserNo) == 0 && c->loginAuth.Password[0]) ? 0 : ERR_LOGIN;
     memset(&rsp, 0, sizeof rsp);
     copy_text(rsp.UserNo, sizeof rsp.UserNo, c->UserNo);
+    rsp.UserType = c->loginAuth.UserType;
     memset(&collect, 0, sizeof collect);
     uname(&uts);
     gethostname(host, sizeof host - 1);
     collect.SysType = uts.sysname[0];
     localtime_r(&now, &local);
     strftime(collect.DateTime, sizeof collect.DateTime, "%Y-%m-%d %H:%M:%S", &local);
+    strftime(rsp.TradeDate, sizeof rsp.TradeDate, "%Y-%m-%d", &local);
     copy_text(collect.IP1, sizeof collect.IP1, c->userInfo.LoginIP);
     copy_text(collect.ComputerName, sizeof collect.ComputerName, host);
     copy_text(collect.OsVersion, sizeof collect.OsVersion, uts.release);

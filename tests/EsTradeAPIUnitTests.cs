@@ -31,7 +31,7 @@ namespace BelbeTra.Tests
             unit.SetAPINotify();
             TapAPITradeUserInfo userInfo = new TapAPITradeUserInfo { UserNo = UserNo, LoginIP = LoginIP };
             setResult = unit.SetUserInfo(ref userInfo);
-            TapAPITradeLoginAuth loginAuth = new TapAPITradeLoginAuth { UserNo = UserNo, Password = Password };
+            TapAPITradeLoginAuth loginAuth = new TapAPITradeLoginAuth { UserNo = UserNo, UserType = 3, Password = Password };
             startResult = unit.StartUser(UserNo, ref loginAuth);
             return unit;
         }
@@ -39,6 +39,13 @@ namespace BelbeTra.Tests
         [Fact]
         public void AcceptedLoginConnectsLogsInIsReadyAndFreeDisconnects()
         {
+            TapAPITradeLoginRspInfo rsp = new TapAPITradeLoginRspInfo();
+            TEsLoginNotify onRspLogin = EsTradeAPIOnUnit.EsLoginNotify;
+            EsTradeAPIOnUnit.EsLoginNotify = (string UserNo, int errorCode, ref TapAPITradeLoginRspInfo loginRspInfo, ref TapEsDataCollectInfo datacollInfo) =>
+            {
+                rsp = loginRspInfo;
+                onRspLogin(UserNo, errorCode, ref loginRspInfo, ref datacollInfo);
+            };
             EsTradeAPIUnit unit = StartUser("U1001", "secret", "127.0.0.1", out int setResult, out int startResult);
             Assert.Equal(0, setResult);
             Assert.Equal(0, startResult);
@@ -50,8 +57,13 @@ namespace BelbeTra.Tests
             string host = Dns.GetHostName();
             Assert.Equal(host.Substring(0, Math.Min(host.Length, 9)), EsTradeAPIOnUnit.DataInfo.ComputerName);
             Assert.False(EsTradeAPIOnUnit.IsDisConnect);
+            // The fields after UserType are read at their offsets only when its width matches the native one.
+            Assert.Equal("U1001", rsp.UserNo);
+            Assert.Equal(3, rsp.UserType);
+            Assert.Equal(EsTradeAPIOnUnit.DataInfo.DateTime.Substring(0, 10), rsp.TradeDate);
 
             unit.FreeEsTradeAPIUnit();
+            EsTradeAPIOnUnit.EsLoginNotify = onRspLogin;
             Assert.True(EsTradeAPIOnUnit.IsDisConnect);
             Assert.Equal(0, EsTradeAPIOnUnit.DisConnectErr);
         }
